@@ -552,8 +552,8 @@ namespace FENLATO
             else if (Ufocam.IsActive)
             {
                 // Chase camera: pitch is kept within ±70 degrees. The boundary values themselves
-                // go to neither the move branch nor the clamp branches.
-                if ((CamBase.Rotation.X < 70.0f) && (CamBase.Rotation.X > -70.0f))
+                // belong to the move branch, so a clamped pitch still turns.
+                if ((CamBase.Rotation.X <= 70.0f) && (CamBase.Rotation.X >= -70.0f))
                 {
                     Vector3 newPos = new Vector3(CamBase.Rotation.X - (ipt1 * CamSensibility), CamBase.Rotation.Y, CamBase.Rotation.Z - (ipt2 * CamSensibility));
                     CamBase.Rotation = Vector3.Lerp(CamBase.Rotation, newPos, 0.5f);
