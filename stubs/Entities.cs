@@ -1,6 +1,5 @@
 // Stand-in for GTA V's ScriptHookVDotNet v2 API, not the real library: entities, the player and
 // script cameras. An entity keeps its own state; the world (World.cs) moves it on each tick.
-using System;
 using GTA.Math;
 
 namespace GTA
@@ -120,15 +119,13 @@ namespace GTA
 
     public sealed class Camera
     {
-        public Camera(Vector3 position, Vector3 rotation)
+        public Camera(Vector3 rotation)
         {
-            Position = position;
             Rotation = rotation;
             IsActive = true;
             World.Cameras.Add(this);
         }
 
-        public Vector3 Position { get; private set; }
         public Vector3 Rotation { get; set; }
         public bool IsActive { get; set; }
         public Entity AttachedTo { get; private set; }

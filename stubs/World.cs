@@ -1,7 +1,6 @@
 // Stand-in for GTA V's ScriptHookVDotNet v2 API, not the real library: the world (flat ground at
 // height 0, no gravity), the game's input and time scale, and the screen, which records what each
 // frame draws. ScriptHost (ScriptHost.cs) fills the input and runs the ticks.
-using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
@@ -52,7 +51,7 @@ namespace GTA
 
         public static Camera CreateCamera(Vector3 position, Vector3 rotation, float fov)
         {
-            return new Camera(position, rotation);
+            return new Camera(rotation);
         }
 
         public static Prop CreateProp(string model, Vector3 position, Vector3 rotation, bool dynamic, bool placeOnGround)
