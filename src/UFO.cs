@@ -101,31 +101,38 @@ namespace FENLATO
             if (File.Exists(Inipath))
             {
                 IniFile Settingss = new IniFile(Inipath);
-                // Int32.Parse throws on a missing or non-numeric entry, so every key read below
-                // must exist in the file as a number.
-                mousespeed = Int32.Parse(Settingss.IniReadValue("Settings", "MouseSpeed"));
-                controlspeed = Int32.Parse(Settingss.IniReadValue("Settings", "ControlSpeed"));
-                RotSpeed = Int32.Parse(Settingss.IniReadValue("Settings", "RotationSpeed"));
-                AimSize = Int32.Parse(Settingss.IniReadValue("Settings", "AimSize"));
+                // Int32.Parse throws on a missing or non-numeric entry. That sets inierror, and the
+                // defaults below are written over the file.
+                try
+                {
+                    mousespeed = Int32.Parse(Settingss.IniReadValue("Settings", "MouseSpeed"));
+                    controlspeed = Int32.Parse(Settingss.IniReadValue("Settings", "ControlSpeed"));
+                    RotSpeed = Int32.Parse(Settingss.IniReadValue("Settings", "RotationSpeed"));
+                    AimSize = Int32.Parse(Settingss.IniReadValue("Settings", "AimSize"));
 
-                // Keys are stored as their integer codes and cast back to Keys, the same form that
-                // EditKeyMode writes through e.KeyValue.
-                CallUFOKey = (Keys)Int32.Parse(Settingss.IniReadValue("Keyboard", "CallUFO"));
-                AbductionKey = (Keys)Int32.Parse(Settingss.IniReadValue("Keyboard", "Abduction"));
-                CannonKey = (Keys)Int32.Parse(Settingss.IniReadValue("Keyboard", "Cannon"));
-                UFOSpeedKey = (Keys)Int32.Parse(Settingss.IniReadValue("Keyboard", "UFOSpeed"));
+                    // Keys are stored as their integer codes and cast back to Keys, the same form that
+                    // EditKeyMode writes through e.KeyValue.
+                    CallUFOKey = (Keys)Int32.Parse(Settingss.IniReadValue("Keyboard", "CallUFO"));
+                    AbductionKey = (Keys)Int32.Parse(Settingss.IniReadValue("Keyboard", "Abduction"));
+                    CannonKey = (Keys)Int32.Parse(Settingss.IniReadValue("Keyboard", "Cannon"));
+                    UFOSpeedKey = (Keys)Int32.Parse(Settingss.IniReadValue("Keyboard", "UFOSpeed"));
 
-                // Gamepad entries hold the integer value of a Buttons member, which is the control
-                // id passed to the control natives.
-                CallUFOBtn = (Buttons)Int32.Parse(Settingss.IniReadValue("Gamepad", "CallUFO"));
-                AbductionBtn = (Buttons)Int32.Parse(Settingss.IniReadValue("Gamepad", "Abduction"));
-                CannonBtn = (Buttons)Int32.Parse(Settingss.IniReadValue("Gamepad", "Cannon"));
-                UFOSpeedBtn = (Buttons)Int32.Parse(Settingss.IniReadValue("Gamepad", "UFOSpeed"));
-                ShootBtn = (Buttons)Int32.Parse(Settingss.IniReadValue("Gamepad", "Shoot"));
-                AimBtn = (Buttons)Int32.Parse(Settingss.IniReadValue("Gamepad", "Aim"));
-                EnExBtn = (Buttons)Int32.Parse(Settingss.IniReadValue("Gamepad", "EnterExit"));
+                    // Gamepad entries hold the integer value of a Buttons member, which is the control
+                    // id passed to the control natives.
+                    CallUFOBtn = (Buttons)Int32.Parse(Settingss.IniReadValue("Gamepad", "CallUFO"));
+                    AbductionBtn = (Buttons)Int32.Parse(Settingss.IniReadValue("Gamepad", "Abduction"));
+                    CannonBtn = (Buttons)Int32.Parse(Settingss.IniReadValue("Gamepad", "Cannon"));
+                    UFOSpeedBtn = (Buttons)Int32.Parse(Settingss.IniReadValue("Gamepad", "UFOSpeed"));
+                    ShootBtn = (Buttons)Int32.Parse(Settingss.IniReadValue("Gamepad", "Shoot"));
+                    AimBtn = (Buttons)Int32.Parse(Settingss.IniReadValue("Gamepad", "Aim"));
+                    EnExBtn = (Buttons)Int32.Parse(Settingss.IniReadValue("Gamepad", "EnterExit"));
+                }
+                catch (FormatException)
+                {
+                    inierror = true;
+                }
             }
-            else if (!File.Exists(Inipath) || inierror)
+            if (!File.Exists(Inipath) || inierror)
             {
                 IniFile Settingss = new IniFile(Inipath);
                 mousespeed = 40;

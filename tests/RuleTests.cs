@@ -34,7 +34,7 @@ namespace FENLATO.Tests
         }
 
         [Fact]
-        public void FileWithEmptyMouseSpeedIsRewrittenWithDefaults()
+        public void FileWithEmptyMouseSpeedOrANonNumberIsRewrittenWithDefaults()
         {
             File.WriteAllLines(IniPath, new[] { "[Settings]", "MouseSpeed=", "ControlSpeed=12" });
             Start();
@@ -42,6 +42,16 @@ namespace FENLATO.Tests
             Assert.Contains("MouseSpeed=40", IniLines());
             Assert.Contains("ControlSpeed=6", IniLines());
             Assert.DoesNotContain("ControlSpeed=12", IniLines());
+
+            // MouseSpeed is there, a later entry is not a number: the script still loads.
+            ScriptHost.Reset();
+            File.WriteAllLines(IniPath, new[] { "[Settings]", "MouseSpeed=55", "ControlSpeed=abc" });
+            Start();
+
+            Assert.Single(ScriptHost.Scripts);
+            Assert.Contains("MouseSpeed=40", IniLines());
+            Assert.Contains("ControlSpeed=6", IniLines());
+            Assert.Contains("EnterExit=222", IniLines());
         }
 
         [Fact]
