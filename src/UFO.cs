@@ -512,6 +512,7 @@ namespace FENLATO
                         FireFXL.RemoveAt(Shoot);
                         Dirs.RemoveAt(Shoot);
                         Lasers.RemoveAt(Shoot);
+                        Shoot--;
                     }
                     else if ((Lasers[Shoot] != null) && (Lasers[Shoot].Position.DistanceTo(ufo.Position) > 400.0f))
                     {
@@ -523,6 +524,7 @@ namespace FENLATO
                         FireFXL.RemoveAt(Shoot);
                         Lasers.RemoveAt(Shoot);
                         Dirs.RemoveAt(Shoot);
+                        Shoot--;
                     }
                 }
             }
@@ -1464,10 +1466,10 @@ namespace FENLATO
             Function.Call(Hash.SET_PARTICLE_FX_LOOPED_ALPHA, fx, 255.0f);
             Function.Call(Hash.USE_PARTICLE_FX_ASSET, "scr_rcbarry1");
             int fx2 = Function.Call<int>(Hash.START_PARTICLE_FX_LOOPED_AT_COORD, "scr_alien_charging", FireCoords.X, FireCoords.Y, FireCoords.Z, 0, 0, 0, 10.0f, false, false, false);
-            Function.Call(Hash.SET_PARTICLE_FX_LOOPED_ALPHA, fx, 255.0f);
+            Function.Call(Hash.SET_PARTICLE_FX_LOOPED_ALPHA, fx2, 255.0f);
             Function.Call(Hash.USE_PARTICLE_FX_ASSET, "scr_rcbarry1");
             int fx3 = Function.Call<int>(Hash.START_PARTICLE_FX_LOOPED_AT_COORD, "scr_alien_charging", FireCoords.X, FireCoords.Y, FireCoords.Z, 0, 0, 0, 10.0f, false, false, false);
-            Function.Call(Hash.SET_PARTICLE_FX_LOOPED_ALPHA, fx, 255.0f);
+            Function.Call(Hash.SET_PARTICLE_FX_LOOPED_ALPHA, fx3, 255.0f);
             Script.Wait(500);
             Function.Call(Hash.STOP_PARTICLE_FX_LOOPED, fx, false);
             Function.Call(Hash.STOP_PARTICLE_FX_LOOPED, fx2, false);
