@@ -269,6 +269,7 @@ namespace FENLATO
                         Lasers[i].Delete();
                         Dirs.RemoveAt(i);
                         Lasers.RemoveAt(i);
+                        i--;
                     }
                     else if (Lasers[i].Position.DistanceTo(Dufo.Position) > 400.0f)
                     {
@@ -288,6 +289,7 @@ namespace FENLATO
                         Lasers[i].Delete();
                         Lasers.RemoveAt(i);
                         Dirs.RemoveAt(i);
+                        i--;
                     }
                 }
             }
@@ -300,9 +302,9 @@ namespace FENLATO
             // Each wave is 10 jets.
             if (Enable && jets.Count == 0)
             {
+                Random r = new Random();
                 for (int i = 0; i < 10; i++)
                 {
-                    Random r = new Random();
                     // Each jet spawns 500 to 800 units out in a random direction around a point
                     // 100 units above the player.
                     Vehicle veh = World.CreateVehicle(VehicleHash.Lazer, Game.Player.Character.GetOffsetInWorldCoords(new Vector3(0, 0, 100)).Around(r.Next(500, 800)));
@@ -425,8 +427,8 @@ namespace FENLATO
                 {
                     Vector3 origem = new Vector3(Dufo.Position.X, Dufo.Position.Y, World.GetGroundHeight(Dufo.Position) + 10.0f);
                     var gem = new OutputArgument();
-                    var ret = Function.Call<float>(Hash.GET_WATER_HEIGHT, origem.X, origem.Y, origem.Z, gem);
-                    Game.Player.Character.Position = new Vector3(Dufo.Position.X, Dufo.Position.Y, ret);
+                    Function.Call(Hash.GET_WATER_HEIGHT, origem.X, origem.Y, origem.Z, gem);
+                    Game.Player.Character.Position = new Vector3(Dufo.Position.X, Dufo.Position.Y, gem.GetResult<float>());
                 }
                 else
                 {
@@ -613,7 +615,7 @@ namespace FENLATO
             // The player reappears 2 units above the ground directly beneath the saucer.
             Game.Player.Character.Position = PMPos;
             Game.Player.Character.FreezePosition = false;
-            Game.Player.Character.IsInvincible = true;
+            Game.Player.Character.IsInvincible = false;
             Game.Player.Character.ClearBloodDamage();
             Game.Player.Character.CanRagdoll = true;
             Function.Call(Hash.DISABLE_CELL_PHONE_TURN_ON_THIS_FRAME, false);
@@ -930,10 +932,10 @@ namespace FENLATO
             Function.Call(Hash.SET_PARTICLE_FX_LOOPED_ALPHA, id, 255f);
             Function.Call(Hash.USE_PARTICLE_FX_ASSET, "scr_rcbarry1");
             int id2 = Function.Call<int>(Hash.START_PARTICLE_FX_LOOPED_AT_COORD, "scr_alien_charging", CannonStart.X, CannonStart.Y, CannonStart.Z, 0f, 0f, 0f, 10f, false, false, false);
-            Function.Call(Hash.SET_PARTICLE_FX_LOOPED_ALPHA, id,255f);
+            Function.Call(Hash.SET_PARTICLE_FX_LOOPED_ALPHA, id2,255f);
             Function.Call(Hash.USE_PARTICLE_FX_ASSET, "scr_rcbarry1");
             int id3 = Function.Call<int>(Hash.START_PARTICLE_FX_LOOPED_AT_COORD, "scr_alien_charging", CannonStart.X, CannonStart.Y, CannonStart.Z, 0f, 0f, 0f, 10f, false, false, false);
-            Function.Call(Hash.SET_PARTICLE_FX_LOOPED_ALPHA, id, 255f);
+            Function.Call(Hash.SET_PARTICLE_FX_LOOPED_ALPHA, id3, 255f);
             // This wait blocks the script for 300 ms while the charging effect plays, so nothing
             // else in this script updates during the charge.
             Script.Wait(300);
