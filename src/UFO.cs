@@ -252,30 +252,30 @@ namespace FENLATO
                 UIContainer Menu = new UIContainer(new Point(50, 90), new Size(280, 280), Color.Green);
                 UIContainer subMenu = new UIContainer(new Point(10, 61), new Size(260, 210), Color.DarkGreen);
                 UIRectangle tituloMenu = new UIRectangle(new Point(0, 0), new Size(280, 60), Color.Black);
-                UIText tituloo = new UIText("UFO Mod v1.1", new Point((280 / 2), 5), 0.8f, Color.White, GTA.Font.HouseScript, true);
+                UIText titulo = new UIText("UFO Mod v1.1", new Point((280 / 2), 5), 0.8f, Color.White, GTA.Font.HouseScript, true);
                 UIText subTitulo = new UIText("Settings", new Point((280 / 2), 34), 0.6f, Color.White, GTA.Font.HouseScript, true);
                 Menu.Items.Add(tituloMenu);
-                Menu.Items.Add(tituloo);
+                Menu.Items.Add(titulo);
                 Menu.Items.Add(subTitulo);
                 Menu.Items.Add(subMenu);
 
                 subMenu.Items.Add(seletion);
 
-                UIText mouses = new UIText(String.Format("Mouse Sensitivity: {0}", mousespeed), new Point(10, 0), 0.6f, Color.White, GTA.Font.ChaletComprimeCologne, false);
-                UIText controlss = new UIText(String.Format("Gamepad Sensitivity: {0}", controlspeed), new Point(10, 30), 0.6f, Color.White, GTA.Font.ChaletComprimeCologne, false);
-                UIText rotspeedes = new UIText(String.Format("Rotation Speed: {0}", RotSpeed), new Point(10, 60), 0.6f, Color.White, GTA.Font.ChaletComprimeCologne, false);
-                UIText aimss = new UIText(String.Format("Reticle Size: {0}", AimSize), new Point(10, 90), 0.6f, Color.White, GTA.Font.ChaletComprimeCologne, false);
-                UIText donotss = new UIText("Change Keyboard", new Point(10, 120), 0.6f, Color.White, GTA.Font.ChaletComprimeCologne, false);
-                UIText donoss = new UIText("Change Gamepad", new Point(10, 150), 0.6f, Color.White, GTA.Font.ChaletComprimeCologne, false);
-                UIText restoress = new UIText("Restore Defaults", new Point(10, 180), 0.6f, Color.White, GTA.Font.ChaletComprimeCologne, false);
+                UIText mouseSpeedText = new UIText(String.Format("Mouse Sensitivity: {0}", mousespeed), new Point(10, 0), 0.6f, Color.White, GTA.Font.ChaletComprimeCologne, false);
+                UIText gamepadSpeedText = new UIText(String.Format("Gamepad Sensitivity: {0}", controlspeed), new Point(10, 30), 0.6f, Color.White, GTA.Font.ChaletComprimeCologne, false);
+                UIText rotationSpeedText = new UIText(String.Format("Rotation Speed: {0}", RotSpeed), new Point(10, 60), 0.6f, Color.White, GTA.Font.ChaletComprimeCologne, false);
+                UIText reticleSizeText = new UIText(String.Format("Reticle Size: {0}", AimSize), new Point(10, 90), 0.6f, Color.White, GTA.Font.ChaletComprimeCologne, false);
+                UIText changeKeyboardText = new UIText("Change Keyboard", new Point(10, 120), 0.6f, Color.White, GTA.Font.ChaletComprimeCologne, false);
+                UIText changeGamepadText = new UIText("Change Gamepad", new Point(10, 150), 0.6f, Color.White, GTA.Font.ChaletComprimeCologne, false);
+                UIText restoreText = new UIText("Restore Defaults", new Point(10, 180), 0.6f, Color.White, GTA.Font.ChaletComprimeCologne, false);
 
-                subMenu.Items.Add(mouses);
-                subMenu.Items.Add(controlss);
-                subMenu.Items.Add(rotspeedes);
-                subMenu.Items.Add(aimss);
-                subMenu.Items.Add(donotss);
-                subMenu.Items.Add(donoss);
-                subMenu.Items.Add(restoress);
+                subMenu.Items.Add(mouseSpeedText);
+                subMenu.Items.Add(gamepadSpeedText);
+                subMenu.Items.Add(rotationSpeedText);
+                subMenu.Items.Add(reticleSizeText);
+                subMenu.Items.Add(changeKeyboardText);
+                subMenu.Items.Add(changeGamepadText);
+                subMenu.Items.Add(restoreText);
 
                 Menu.Draw();
             }
@@ -288,26 +288,26 @@ namespace FENLATO
                 UIContainer Menu = new UIContainer(new Point(50, 90), new Size(280, 220), Color.Green);
                 UIContainer subMenu = new UIContainer(new Point(10, 61), new Size(260, 150), Color.DarkGreen);
                 UIRectangle tituloMenu = new UIRectangle(new Point(0, 0), new Size(280, 60), Color.Black);
-                UIText tituloo = new UIText("UFO Mod v1.1", new Point((280 / 2), 5), 0.8f, Color.White, GTA.Font.HouseScript, true);
+                UIText titulo = new UIText("UFO Mod v1.1", new Point((280 / 2), 5), 0.8f, Color.White, GTA.Font.HouseScript, true);
                 UIText subTitulo = new UIText("Keyboard Change", new Point((280 / 2), 34), 0.6f, Color.White, GTA.Font.HouseScript, true);
                 Menu.Items.Add(tituloMenu);
-                Menu.Items.Add(tituloo);
+                Menu.Items.Add(titulo);
                 Menu.Items.Add(subTitulo);
                 Menu.Items.Add(subMenu);
 
                 subMenu.Items.Add(seletion);
 
-                UIText mouses = new UIText(String.Format("Abduction: {0}", AbductionKey.ToString()), new Point(10, 0), 0.6f, Color.White, GTA.Font.ChaletComprimeCologne, false);
-                UIText controlss = new UIText(String.Format("UFO Speed: {0}", UFOSpeedKey.ToString()), new Point(10, 30), 0.6f, Color.White, GTA.Font.ChaletComprimeCologne, false);
-                UIText rotspeedes = new UIText(String.Format("Cannon: {0}", CannonKey.ToString()), new Point(10, 60), 0.6f, Color.White, GTA.Font.ChaletComprimeCologne, false);
-                UIText aimss = new UIText(String.Format("Call UFO: {0}", CallUFOKey.ToString()), new Point(10, 90), 0.6f, Color.White, GTA.Font.ChaletComprimeCologne, false);
-                UIText restoress = new UIText("Restore Defaults", new Point(10, 120), 0.6f, Color.White, GTA.Font.ChaletComprimeCologne, false);
+                UIText abductionText = new UIText(String.Format("Abduction: {0}", AbductionKey.ToString()), new Point(10, 0), 0.6f, Color.White, GTA.Font.ChaletComprimeCologne, false);
+                UIText speedText = new UIText(String.Format("UFO Speed: {0}", UFOSpeedKey.ToString()), new Point(10, 30), 0.6f, Color.White, GTA.Font.ChaletComprimeCologne, false);
+                UIText cannonText = new UIText(String.Format("Cannon: {0}", CannonKey.ToString()), new Point(10, 60), 0.6f, Color.White, GTA.Font.ChaletComprimeCologne, false);
+                UIText callText = new UIText(String.Format("Call UFO: {0}", CallUFOKey.ToString()), new Point(10, 90), 0.6f, Color.White, GTA.Font.ChaletComprimeCologne, false);
+                UIText restoreText = new UIText("Restore Defaults", new Point(10, 120), 0.6f, Color.White, GTA.Font.ChaletComprimeCologne, false);
 
-                subMenu.Items.Add(mouses);
-                subMenu.Items.Add(controlss);
-                subMenu.Items.Add(rotspeedes);
-                subMenu.Items.Add(aimss);
-                subMenu.Items.Add(restoress);
+                subMenu.Items.Add(abductionText);
+                subMenu.Items.Add(speedText);
+                subMenu.Items.Add(cannonText);
+                subMenu.Items.Add(callText);
+                subMenu.Items.Add(restoreText);
 
                 Menu.Draw();
             }
@@ -320,32 +320,32 @@ namespace FENLATO
                 UIContainer Menu = new UIContainer(new Point(50, 90), new Size(280, 310), Color.Green);
                 UIContainer subMenu = new UIContainer(new Point(10, 61), new Size(260, 240), Color.DarkGreen);
                 UIRectangle tituloMenu = new UIRectangle(new Point(0, 0), new Size(280, 60), Color.Black);
-                UIText tituloo = new UIText("UFO Mod v1.1", new Point((280 / 2), 5), 0.8f, Color.White, GTA.Font.HouseScript, true);
+                UIText titulo = new UIText("UFO Mod v1.1", new Point((280 / 2), 5), 0.8f, Color.White, GTA.Font.HouseScript, true);
                 UIText subTitulo = new UIText("Gamepad Change", new Point((280 / 2), 34), 0.6f, Color.White, GTA.Font.HouseScript, true);
                 Menu.Items.Add(tituloMenu);
-                Menu.Items.Add(tituloo);
+                Menu.Items.Add(titulo);
                 Menu.Items.Add(subTitulo);
                 Menu.Items.Add(subMenu);
 
                 subMenu.Items.Add(seletion);
 
-                UIText mouses = new UIText(String.Format("Abduction: {0}", AbductionBtn.ToString()), new Point(10, 0), 0.6f, Color.White, GTA.Font.ChaletComprimeCologne, false);
-                UIText controlss = new UIText(String.Format("UFO Speed: {0}", UFOSpeedBtn.ToString()), new Point(10, 30), 0.6f, Color.White, GTA.Font.ChaletComprimeCologne, false);
-                UIText rotspeedes = new UIText(String.Format("Cannon: {0}", CannonBtn.ToString()), new Point(10, 60), 0.6f, Color.White, GTA.Font.ChaletComprimeCologne, false);
-                UIText donot = new UIText(String.Format("Shoot: {0}", ShootBtn.ToString()), new Point(10, 90), 0.6f, Color.White, GTA.Font.ChaletComprimeCologne, false);
-                UIText aims = new UIText(String.Format("Aim: {0}", AimBtn.ToString()), new Point(10, 120), 0.6f, Color.White, GTA.Font.ChaletComprimeCologne, false);
-                UIText aimss = new UIText(String.Format("Call UFO: {0}", CallUFOBtn.ToString()), new Point(10, 150), 0.6f, Color.White, GTA.Font.ChaletComprimeCologne, false);
-                UIText donott = new UIText(String.Format("Enter/Exit UFO: {0}", EnExBtn.ToString()), new Point(10, 180), 0.6f, Color.White, GTA.Font.ChaletComprimeCologne, false);
-                UIText restoress = new UIText("Restore Defaults", new Point(10, 210), 0.6f, Color.White, GTA.Font.ChaletComprimeCologne, false);
+                UIText abductionText = new UIText(String.Format("Abduction: {0}", AbductionBtn.ToString()), new Point(10, 0), 0.6f, Color.White, GTA.Font.ChaletComprimeCologne, false);
+                UIText speedText = new UIText(String.Format("UFO Speed: {0}", UFOSpeedBtn.ToString()), new Point(10, 30), 0.6f, Color.White, GTA.Font.ChaletComprimeCologne, false);
+                UIText cannonText = new UIText(String.Format("Cannon: {0}", CannonBtn.ToString()), new Point(10, 60), 0.6f, Color.White, GTA.Font.ChaletComprimeCologne, false);
+                UIText shootText = new UIText(String.Format("Shoot: {0}", ShootBtn.ToString()), new Point(10, 90), 0.6f, Color.White, GTA.Font.ChaletComprimeCologne, false);
+                UIText aimText = new UIText(String.Format("Aim: {0}", AimBtn.ToString()), new Point(10, 120), 0.6f, Color.White, GTA.Font.ChaletComprimeCologne, false);
+                UIText callText = new UIText(String.Format("Call UFO: {0}", CallUFOBtn.ToString()), new Point(10, 150), 0.6f, Color.White, GTA.Font.ChaletComprimeCologne, false);
+                UIText enterExitText = new UIText(String.Format("Enter/Exit UFO: {0}", EnExBtn.ToString()), new Point(10, 180), 0.6f, Color.White, GTA.Font.ChaletComprimeCologne, false);
+                UIText restoreText = new UIText("Restore Defaults", new Point(10, 210), 0.6f, Color.White, GTA.Font.ChaletComprimeCologne, false);
 
-                subMenu.Items.Add(mouses);
-                subMenu.Items.Add(controlss);
-                subMenu.Items.Add(rotspeedes);
-                subMenu.Items.Add(donot);
-                subMenu.Items.Add(aims);
-                subMenu.Items.Add(aimss);
-                subMenu.Items.Add(donott);
-                subMenu.Items.Add(restoress);
+                subMenu.Items.Add(abductionText);
+                subMenu.Items.Add(speedText);
+                subMenu.Items.Add(cannonText);
+                subMenu.Items.Add(shootText);
+                subMenu.Items.Add(aimText);
+                subMenu.Items.Add(callText);
+                subMenu.Items.Add(enterExitText);
+                subMenu.Items.Add(restoreText);
 
                 Menu.Draw();
             }
