@@ -100,32 +100,32 @@ namespace FENLATO
 
             if (File.Exists(Inipath))
             {
-                IniFile Settingss = new IniFile(Inipath);
+                IniFile Settings = new IniFile(Inipath);
                 // Int32.Parse throws on a missing or non-numeric entry. That sets inierror, and the
                 // defaults below are written over the file.
                 try
                 {
-                    mousespeed = Int32.Parse(Settingss.IniReadValue("Settings", "MouseSpeed"));
-                    controlspeed = Int32.Parse(Settingss.IniReadValue("Settings", "ControlSpeed"));
-                    RotSpeed = Int32.Parse(Settingss.IniReadValue("Settings", "RotationSpeed"));
-                    AimSize = Int32.Parse(Settingss.IniReadValue("Settings", "AimSize"));
+                    mousespeed = Int32.Parse(Settings.IniReadValue("Settings", "MouseSpeed"));
+                    controlspeed = Int32.Parse(Settings.IniReadValue("Settings", "ControlSpeed"));
+                    RotSpeed = Int32.Parse(Settings.IniReadValue("Settings", "RotationSpeed"));
+                    AimSize = Int32.Parse(Settings.IniReadValue("Settings", "AimSize"));
 
                     // Keys are stored as their integer codes and cast back to Keys, the same form that
                     // EditKeyMode writes through e.KeyValue.
-                    CallUFOKey = (Keys)Int32.Parse(Settingss.IniReadValue("Keyboard", "CallUFO"));
-                    AbductionKey = (Keys)Int32.Parse(Settingss.IniReadValue("Keyboard", "Abduction"));
-                    CannonKey = (Keys)Int32.Parse(Settingss.IniReadValue("Keyboard", "Cannon"));
-                    UFOSpeedKey = (Keys)Int32.Parse(Settingss.IniReadValue("Keyboard", "UFOSpeed"));
+                    CallUFOKey = (Keys)Int32.Parse(Settings.IniReadValue("Keyboard", "CallUFO"));
+                    AbductionKey = (Keys)Int32.Parse(Settings.IniReadValue("Keyboard", "Abduction"));
+                    CannonKey = (Keys)Int32.Parse(Settings.IniReadValue("Keyboard", "Cannon"));
+                    UFOSpeedKey = (Keys)Int32.Parse(Settings.IniReadValue("Keyboard", "UFOSpeed"));
 
                     // Gamepad entries hold the integer value of a Buttons member, which is the control
                     // id passed to the control natives.
-                    CallUFOBtn = (Buttons)Int32.Parse(Settingss.IniReadValue("Gamepad", "CallUFO"));
-                    AbductionBtn = (Buttons)Int32.Parse(Settingss.IniReadValue("Gamepad", "Abduction"));
-                    CannonBtn = (Buttons)Int32.Parse(Settingss.IniReadValue("Gamepad", "Cannon"));
-                    UFOSpeedBtn = (Buttons)Int32.Parse(Settingss.IniReadValue("Gamepad", "UFOSpeed"));
-                    ShootBtn = (Buttons)Int32.Parse(Settingss.IniReadValue("Gamepad", "Shoot"));
-                    AimBtn = (Buttons)Int32.Parse(Settingss.IniReadValue("Gamepad", "Aim"));
-                    EnExBtn = (Buttons)Int32.Parse(Settingss.IniReadValue("Gamepad", "EnterExit"));
+                    CallUFOBtn = (Buttons)Int32.Parse(Settings.IniReadValue("Gamepad", "CallUFO"));
+                    AbductionBtn = (Buttons)Int32.Parse(Settings.IniReadValue("Gamepad", "Abduction"));
+                    CannonBtn = (Buttons)Int32.Parse(Settings.IniReadValue("Gamepad", "Cannon"));
+                    UFOSpeedBtn = (Buttons)Int32.Parse(Settings.IniReadValue("Gamepad", "UFOSpeed"));
+                    ShootBtn = (Buttons)Int32.Parse(Settings.IniReadValue("Gamepad", "Shoot"));
+                    AimBtn = (Buttons)Int32.Parse(Settings.IniReadValue("Gamepad", "Aim"));
+                    EnExBtn = (Buttons)Int32.Parse(Settings.IniReadValue("Gamepad", "EnterExit"));
                 }
                 catch (FormatException)
                 {
@@ -134,24 +134,24 @@ namespace FENLATO
             }
             if (!File.Exists(Inipath) || inierror)
             {
-                IniFile Settingss = new IniFile(Inipath);
+                IniFile Settings = new IniFile(Inipath);
                 mousespeed = 40;
                 controlspeed = 6;
                 RotSpeed = 5;
                 AimSize = 10;
-                Settingss.IniWriteValue("Settings", "MouseSpeed", "40");
-                Settingss.IniWriteValue("Settings", "ControlSpeed", "6");
-                Settingss.IniWriteValue("Settings", "RotationSpeed", "5");
-                Settingss.IniWriteValue("Settings", "AimSize", "10");
+                Settings.IniWriteValue("Settings", "MouseSpeed", "40");
+                Settings.IniWriteValue("Settings", "ControlSpeed", "6");
+                Settings.IniWriteValue("Settings", "RotationSpeed", "5");
+                Settings.IniWriteValue("Settings", "AimSize", "10");
 
                 CallUFOKey = Keys.U;
                 AbductionKey = Keys.F;
                 CannonKey = Keys.Space;
                 UFOSpeedKey = Keys.Tab;
-                Settingss.IniWriteValue("Keyboard", "CallUFO", ((int)CallUFOKey).ToString());
-                Settingss.IniWriteValue("Keyboard", "Abduction", ((int)AbductionKey).ToString());
-                Settingss.IniWriteValue("Keyboard", "Cannon", ((int)CannonKey).ToString());
-                Settingss.IniWriteValue("Keyboard", "UFOSpeed", ((int)UFOSpeedKey).ToString());
+                Settings.IniWriteValue("Keyboard", "CallUFO", ((int)CallUFOKey).ToString());
+                Settings.IniWriteValue("Keyboard", "Abduction", ((int)AbductionKey).ToString());
+                Settings.IniWriteValue("Keyboard", "Cannon", ((int)CannonKey).ToString());
+                Settings.IniWriteValue("Keyboard", "UFOSpeed", ((int)UFOSpeedKey).ToString());
 
                 CallUFOBtn = Buttons.RS;
                 AbductionBtn = Buttons.DPad_Up;
@@ -160,13 +160,13 @@ namespace FENLATO
                 ShootBtn = Buttons.RB;
                 EnExBtn = Buttons.Y;
                 AimBtn = Buttons.LB;
-                Settingss.IniWriteValue("Gamepad", "CallUFO", ((int)CallUFOBtn).ToString());
-                Settingss.IniWriteValue("Gamepad", "Abduction", ((int)AbductionBtn).ToString());
-                Settingss.IniWriteValue("Gamepad", "Cannon", ((int)CannonBtn).ToString());
-                Settingss.IniWriteValue("Gamepad", "UFOSpeed", ((int)UFOSpeedBtn).ToString());
-                Settingss.IniWriteValue("Gamepad", "Shoot", ((int)ShootBtn).ToString());
-                Settingss.IniWriteValue("Gamepad", "Aim", ((int)AimBtn).ToString());
-                Settingss.IniWriteValue("Gamepad", "EnterExit", ((int)EnExBtn).ToString());
+                Settings.IniWriteValue("Gamepad", "CallUFO", ((int)CallUFOBtn).ToString());
+                Settings.IniWriteValue("Gamepad", "Abduction", ((int)AbductionBtn).ToString());
+                Settings.IniWriteValue("Gamepad", "Cannon", ((int)CannonBtn).ToString());
+                Settings.IniWriteValue("Gamepad", "UFOSpeed", ((int)UFOSpeedBtn).ToString());
+                Settings.IniWriteValue("Gamepad", "Shoot", ((int)ShootBtn).ToString());
+                Settings.IniWriteValue("Gamepad", "Aim", ((int)AimBtn).ToString());
+                Settings.IniWriteValue("Gamepad", "EnterExit", ((int)EnExBtn).ToString());
                 inierror = false;
             }
         }
@@ -754,23 +754,23 @@ namespace FENLATO
                 e.KeyCode != Keys.F11 && e.KeyCode != Keys.Return && e.KeyCode != Keys.W && e.KeyCode != Keys.S && e.KeyCode != Keys.A && e.KeyCode != Keys.D &&
                 e.KeyCode != Keys.ShiftKey && e.KeyCode != Keys.ControlKey && e.KeyCode != Keys.E && e.KeyCode != Keys.Escape && e.KeyCode != Keys.V && e.KeyCode != Keys.Q && e.KeyCode != Keys.Back && e.KeyCode != Keys.NumPad0)
             {
-                IniFile Settingss = new IniFile(Inipath);
+                IniFile Settings = new IniFile(Inipath);
                 switch (key)
                 {
                     case "Abduction":
-                        Settingss.IniWriteValue("Keyboard", "Abduction", e.KeyValue.ToString());
+                        Settings.IniWriteValue("Keyboard", "Abduction", e.KeyValue.ToString());
                         AbductionKey = e.KeyCode;
                         break;
                     case "UFOSpeed":
-                        Settingss.IniWriteValue("Keyboard", "UFOSpeed", e.KeyValue.ToString());
+                        Settings.IniWriteValue("Keyboard", "UFOSpeed", e.KeyValue.ToString());
                         UFOSpeedKey = e.KeyCode;
                         break;
                     case "Cannon":
-                        Settingss.IniWriteValue("Keyboard", "Cannon", e.KeyValue.ToString());
+                        Settings.IniWriteValue("Keyboard", "Cannon", e.KeyValue.ToString());
                         CannonKey = e.KeyCode;
                         break;
                     case "CallUFO":
-                        Settingss.IniWriteValue("Keyboard", "CallUFO", e.KeyValue.ToString());
+                        Settings.IniWriteValue("Keyboard", "CallUFO", e.KeyValue.ToString());
                         CallUFOKey = e.KeyCode;
                         break;
                 }
@@ -787,35 +787,35 @@ namespace FENLATO
                     !Game.IsControlJustPressed(2, Control.MoveLeftOnly) && !Game.IsControlJustPressed(2, Control.MoveRightOnly) && !Game.IsControlJustPressed(2, Control.ScriptLT) &&
                     !Game.IsControlJustPressed(2, Control.ScriptRT) && !Game.IsControlJustPressed(2, Control.NextCamera) && !Game.IsControlJustPressed(2, Control.ScriptPadLeft))
             {
-                IniFile Settingss = new IniFile(Inipath);
+                IniFile Settings = new IniFile(Inipath);
                 switch (key)
                 {
                     case "Abduction":
-                        Settingss.IniWriteValue("Gamepad", "Abduction", ((int)btnPressed).ToString());
+                        Settings.IniWriteValue("Gamepad", "Abduction", ((int)btnPressed).ToString());
                         AbductionBtn = btnPressed;
                         break;
                     case "UFOSpeed":
-                        Settingss.IniWriteValue("Gamepad", "UFOSpeed", ((int)btnPressed).ToString());
+                        Settings.IniWriteValue("Gamepad", "UFOSpeed", ((int)btnPressed).ToString());
                         UFOSpeedBtn = btnPressed;
                         break;
                     case "Cannon":
-                        Settingss.IniWriteValue("Gamepad", "Cannon", ((int)btnPressed).ToString());
+                        Settings.IniWriteValue("Gamepad", "Cannon", ((int)btnPressed).ToString());
                         CannonBtn = btnPressed;
                         break;
                     case "CallUFO":
-                        Settingss.IniWriteValue("Gamepad", "CallUFO", ((int)btnPressed).ToString());
+                        Settings.IniWriteValue("Gamepad", "CallUFO", ((int)btnPressed).ToString());
                         CallUFOBtn = btnPressed;
                         break;
                     case "Shoot":
-                        Settingss.IniWriteValue("Gamepad", "Shoot", ((int)btnPressed).ToString());
+                        Settings.IniWriteValue("Gamepad", "Shoot", ((int)btnPressed).ToString());
                         ShootBtn = btnPressed;
                         break;
                     case "Aim":
-                        Settingss.IniWriteValue("Gamepad", "Aim", ((int)btnPressed).ToString());
+                        Settings.IniWriteValue("Gamepad", "Aim", ((int)btnPressed).ToString());
                         AimBtn = btnPressed;
                         break;
                     case "EnExUFO":
-                        Settingss.IniWriteValue("Gamepad", "EnterExit", ((int)btnPressed).ToString());
+                        Settings.IniWriteValue("Gamepad", "EnterExit", ((int)btnPressed).ToString());
                         EnExBtn = btnPressed;
                         break;
                 }
@@ -1159,7 +1159,7 @@ namespace FENLATO
             }
             else if (e.KeyCode == Keys.NumPad4)
             {
-                IniFile Settingss = new IniFile(Inipath);
+                IniFile Settings = new IniFile(Inipath);
                 switch (seletion.Position.Y)
                 {
                     // Mouse sensitivity moves in steps of 5, down to 5. Each change is written to
@@ -1168,7 +1168,7 @@ namespace FENLATO
                         if (mousespeed > 5)
                         {
                             mousespeed -= 5;
-                            Settingss.IniWriteValue("Settings", "MouseSpeed", mousespeed.ToString());
+                            Settings.IniWriteValue("Settings", "MouseSpeed", mousespeed.ToString());
                         }
                         break;
 
@@ -1178,7 +1178,7 @@ namespace FENLATO
                         if (controlspeed > 2)
                         {
                             controlspeed -= 2;
-                            Settingss.IniWriteValue("Settings", "ControlSpeed", controlspeed.ToString());
+                            Settings.IniWriteValue("Settings", "ControlSpeed", controlspeed.ToString());
                         }
                         break;
 
@@ -1186,7 +1186,7 @@ namespace FENLATO
                         if (RotSpeed > 0)
                         {
                             RotSpeed--;
-                            Settingss.IniWriteValue("Settings", "RotationSpeed", RotSpeed.ToString());
+                            Settings.IniWriteValue("Settings", "RotationSpeed", RotSpeed.ToString());
                         }
                         break;
 
@@ -1196,7 +1196,7 @@ namespace FENLATO
                         if (AimSize > 0)
                         {
                             AimSize -= 2;
-                            Settingss.IniWriteValue("Settings", "AimSize", AimSize.ToString());
+                            Settings.IniWriteValue("Settings", "AimSize", AimSize.ToString());
                         }
                         break;
                 }
@@ -1204,7 +1204,7 @@ namespace FENLATO
             }
             else if (e.KeyCode == Keys.NumPad6)
             {
-                IniFile Settingss = new IniFile(Inipath);
+                IniFile Settings = new IniFile(Inipath);
                 switch (seletion.Position.Y)
                 {
                     case 0:
@@ -1212,7 +1212,7 @@ namespace FENLATO
                         if (mousespeed < 100)
                         {
                             mousespeed += 5;
-                            Settingss.IniWriteValue("Settings", "MouseSpeed", mousespeed.ToString());
+                            Settings.IniWriteValue("Settings", "MouseSpeed", mousespeed.ToString());
                         }
                         break;
 
@@ -1220,7 +1220,7 @@ namespace FENLATO
                         if (controlspeed < 20)
                         {
                             controlspeed += 2;
-                            Settingss.IniWriteValue("Settings", "ControlSpeed", controlspeed.ToString());
+                            Settings.IniWriteValue("Settings", "ControlSpeed", controlspeed.ToString());
                         }
                         break;
 
@@ -1228,7 +1228,7 @@ namespace FENLATO
                         if (RotSpeed < 10)
                         {
                             RotSpeed++;
-                            Settingss.IniWriteValue("Settings", "RotationSpeed", RotSpeed.ToString());
+                            Settings.IniWriteValue("Settings", "RotationSpeed", RotSpeed.ToString());
                         }
                         break;
 
@@ -1236,7 +1236,7 @@ namespace FENLATO
                         if (AimSize < 20)
                         {
                             AimSize += 2;
-                            Settingss.IniWriteValue("Settings", "AimSize", AimSize.ToString());
+                            Settings.IniWriteValue("Settings", "AimSize", AimSize.ToString());
                         }
                         break;
                 }
@@ -1260,15 +1260,15 @@ namespace FENLATO
                         break;
 
                     case 180:
-                        IniFile Settingss = new IniFile(Inipath);
+                        IniFile Settings = new IniFile(Inipath);
                         mousespeed = 40;
                         controlspeed = 6;
                         RotSpeed = 5;
                         AimSize = 10;
-                        Settingss.IniWriteValue("Settings", "MouseSpeed", "40");
-                        Settingss.IniWriteValue("Settings", "ControlSpeed", "6");
-                        Settingss.IniWriteValue("Settings", "RotationSpeed", "5");
-                        Settingss.IniWriteValue("Settings", "AimSize", "10");
+                        Settings.IniWriteValue("Settings", "MouseSpeed", "40");
+                        Settings.IniWriteValue("Settings", "ControlSpeed", "6");
+                        Settings.IniWriteValue("Settings", "RotationSpeed", "5");
+                        Settings.IniWriteValue("Settings", "AimSize", "10");
                         break;
                 }
                 Function.Call(Hash.PLAY_SOUND_FRONTEND, -1, "SELECT", "HUD_FREEMODE_SOUNDSET", 1);
@@ -1336,15 +1336,15 @@ namespace FENLATO
                         break;
 
                     case 120:
-                        IniFile Settingss = new IniFile(Inipath);
+                        IniFile Settings = new IniFile(Inipath);
                         CallUFOKey = Keys.U;
                         AbductionKey = Keys.F;
                         CannonKey = Keys.Space;
                         UFOSpeedKey = Keys.Tab;
-                        Settingss.IniWriteValue("Keyboard", "CallUFO", ((int)CallUFOKey).ToString());
-                        Settingss.IniWriteValue("Keyboard", "Abduction", ((int)AbductionKey).ToString());
-                        Settingss.IniWriteValue("Keyboard", "Cannon", ((int)CannonKey).ToString());
-                        Settingss.IniWriteValue("Keyboard", "UFOSpeed", ((int)UFOSpeedKey).ToString());
+                        Settings.IniWriteValue("Keyboard", "CallUFO", ((int)CallUFOKey).ToString());
+                        Settings.IniWriteValue("Keyboard", "Abduction", ((int)AbductionKey).ToString());
+                        Settings.IniWriteValue("Keyboard", "Cannon", ((int)CannonKey).ToString());
+                        Settings.IniWriteValue("Keyboard", "UFOSpeed", ((int)UFOSpeedKey).ToString());
                         break;
                 }
                 Function.Call(Hash.PLAY_SOUND_FRONTEND, -1, "SELECT", "HUD_FREEMODE_SOUNDSET", 1);
@@ -1426,7 +1426,7 @@ namespace FENLATO
                         break;
 
                     case 210:
-                        IniFile Settingss = new IniFile(Inipath);
+                        IniFile Settings = new IniFile(Inipath);
                         CallUFOBtn = Buttons.RS;
                         AbductionBtn = Buttons.DPad_Up;
                         CannonBtn = Buttons.DPad_Down;
@@ -1435,13 +1435,13 @@ namespace FENLATO
                         EnExBtn = Buttons.Y;
                         AimBtn = Buttons.LB;
 
-                        Settingss.IniWriteValue("Gamepad", "CallUFO", ((int)CallUFOBtn).ToString());
-                        Settingss.IniWriteValue("Gamepad", "Abduction", ((int)AbductionBtn).ToString());
-                        Settingss.IniWriteValue("Gamepad", "Cannon", ((int)CannonBtn).ToString());
-                        Settingss.IniWriteValue("Gamepad", "UFOSpeed", ((int)UFOSpeedBtn).ToString());
-                        Settingss.IniWriteValue("Gamepad", "Shoot", ((int)ShootBtn).ToString());
-                        Settingss.IniWriteValue("Gamepad", "Aim", ((int)AimBtn).ToString());
-                        Settingss.IniWriteValue("Gamepad", "EnterExit", ((int)EnExBtn).ToString());
+                        Settings.IniWriteValue("Gamepad", "CallUFO", ((int)CallUFOBtn).ToString());
+                        Settings.IniWriteValue("Gamepad", "Abduction", ((int)AbductionBtn).ToString());
+                        Settings.IniWriteValue("Gamepad", "Cannon", ((int)CannonBtn).ToString());
+                        Settings.IniWriteValue("Gamepad", "UFOSpeed", ((int)UFOSpeedBtn).ToString());
+                        Settings.IniWriteValue("Gamepad", "Shoot", ((int)ShootBtn).ToString());
+                        Settings.IniWriteValue("Gamepad", "Aim", ((int)AimBtn).ToString());
+                        Settings.IniWriteValue("Gamepad", "EnterExit", ((int)EnExBtn).ToString());
                         break;
                 }
                 Function.Call(Hash.PLAY_SOUND_FRONTEND, -1, "SELECT", "HUD_FREEMODE_SOUNDSET", 1);
