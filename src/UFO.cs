@@ -532,8 +532,8 @@ namespace FENLATO
 
         private void UFOMain()
         { //Movimento da camera com mouse
-            float ipt1 = Function.Call<float>(Hash.GET_CONTROL_NORMAL, 2, 2);
-            float ipt2 = Function.Call<float>(Hash.GET_CONTROL_NORMAL, 2, 1);
+            float lookUpDown = Function.Call<float>(Hash.GET_CONTROL_NORMAL, 2, 2);
+            float lookLeftRight = Function.Call<float>(Hash.GET_CONTROL_NORMAL, 2, 1);
             if (Ufocam2.IsActive)
             {
                 // Down-look camera: pitch is kept between -80 and 3 degrees, and anything outside
@@ -541,21 +541,19 @@ namespace FENLATO
                 if ((CamBase.Rotation.X <= 3.0f) && (CamBase.Rotation.X >= -80.0f))
                 {
                     // The target is the current rotation minus the input times CamSensibility. The
-                    // Lerp at 0.5 then applies half of that step. Example: ipt1 = 0.2 with a
+                    // Lerp at 0.5 then applies half of that step. Example: lookUpDown = 0.2 with a
                     // sensitivity of 40 gives a target 8 degrees lower, and 4 degrees are applied
                     // this tick.
-                    Vector3 newPos = new Vector3(CamBase.Rotation.X - (ipt1 * CamSensibility), CamBase.Rotation.Y, CamBase.Rotation.Z - (ipt2 * CamSensibility));
-                    CamBase.Rotation = Vector3.Lerp(CamBase.Rotation, newPos, 0.5f);
+                    Vector3 target = new Vector3(CamBase.Rotation.X - (lookUpDown * CamSensibility), CamBase.Rotation.Y, CamBase.Rotation.Z - (lookLeftRight * CamSensibility));
+                    CamBase.Rotation = Vector3.Lerp(CamBase.Rotation, target, 0.5f);
                 }
                 else if (CamBase.Rotation.X > 3.0f)
                 {
-                    Vector3 newPos = new Vector3(2.9f, CamBase.Rotation.Y, CamBase.Rotation.Z);
-                    CamBase.Rotation = newPos;
+                    CamBase.Rotation = new Vector3(2.9f, CamBase.Rotation.Y, CamBase.Rotation.Z);
                 }
                 else if (CamBase.Rotation.X < -80.0f)
                 {
-                    Vector3 newPos = new Vector3(-79.9f, CamBase.Rotation.Y, CamBase.Rotation.Z);
-                    CamBase.Rotation = newPos;
+                    CamBase.Rotation = new Vector3(-79.9f, CamBase.Rotation.Y, CamBase.Rotation.Z);
                 }
             }
             else if (Ufocam.IsActive)
@@ -564,18 +562,16 @@ namespace FENLATO
                 // belong to the move branch, so a clamped pitch still turns.
                 if ((CamBase.Rotation.X <= 70.0f) && (CamBase.Rotation.X >= -70.0f))
                 {
-                    Vector3 newPos = new Vector3(CamBase.Rotation.X - (ipt1 * CamSensibility), CamBase.Rotation.Y, CamBase.Rotation.Z - (ipt2 * CamSensibility));
-                    CamBase.Rotation = Vector3.Lerp(CamBase.Rotation, newPos, 0.5f);
+                    Vector3 target = new Vector3(CamBase.Rotation.X - (lookUpDown * CamSensibility), CamBase.Rotation.Y, CamBase.Rotation.Z - (lookLeftRight * CamSensibility));
+                    CamBase.Rotation = Vector3.Lerp(CamBase.Rotation, target, 0.5f);
                 }
                 else if (CamBase.Rotation.X > 70.0f)
                 {
-                    Vector3 newPos = new Vector3(70.0f, CamBase.Rotation.Y, CamBase.Rotation.Z);
-                    CamBase.Rotation = newPos;
+                    CamBase.Rotation = new Vector3(70.0f, CamBase.Rotation.Y, CamBase.Rotation.Z);
                 }
                 else if (CamBase.Rotation.X < -70.0f)
                 {
-                    Vector3 newPos = new Vector3(-70.0f, CamBase.Rotation.Y, CamBase.Rotation.Z);
-                    CamBase.Rotation = newPos;
+                    CamBase.Rotation = new Vector3(-70.0f, CamBase.Rotation.Y, CamBase.Rotation.Z);
                 }
             }
         }
@@ -1505,16 +1501,16 @@ namespace FENLATO
         /// </summary>
         private static Vector3 RotToDir(Vector3 rotation)
         {
-            float z = rotation.Z * 0.0174532924f;
-            float x = rotation.X * 0.0174532924f;
+            float yaw = rotation.Z * 0.0174532924f;
+            float pitch = rotation.X * 0.0174532924f;
             // The horizontal part is scaled by |cos(pitch)|, so a steeper pitch shortens X and Y
             // while Z grows.
-            float num = Math.Abs((float)Math.Cos((double)x));
+            float horizontal = Math.Abs((float)Math.Cos(pitch));
             return new Vector3()
             {
-                X = (float)((double)(float)(-(float)Math.Sin((double)z)) * (double)num),
-                Y = (float)((double)(float)Math.Cos((double)z) * (double)num),
-                Z = (float)Math.Sin((double)x)
+                X = -(float)Math.Sin(yaw) * horizontal,
+                Y = (float)Math.Cos(yaw) * horizontal,
+                Z = (float)Math.Sin(pitch)
             };
         }
     }
