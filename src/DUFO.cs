@@ -333,7 +333,7 @@ namespace FENLATO
                     Random r = new Random();
                     // The plane mission is reissued on every call and aims 30 units above the
                     // saucer's current position, so the jets keep chasing it as it moves.
-                    Function.Call(Hash.TASK_PLANE_MISSION, jetpilots[i], jets[i], 0, 0, (float)pos.X,(float)pos.Y,(float)pos.Z+30, 4, float.Parse(r.Next(20,25).ToString()), float.Parse(r.Next(20, 50).ToString()), -1.0f, 500f,500f);
+                    Function.Call(Hash.TASK_PLANE_MISSION, jetpilots[i], jets[i], 0, 0, pos.X, pos.Y, pos.Z + 30, 4, (float)r.Next(20, 25), (float)r.Next(20, 50), -1.0f, 500f,500f);
                     // The jets switch to rockets and fire only when the pilot has a clear line of
                     // sight to the saucer in front of them.
                     if (Function.Call<bool>(Hash.HAS_ENTITY_CLEAR_LOS_TO_ENTITY_IN_FRONT, jetpilots[i], Dufo))
@@ -426,9 +426,9 @@ namespace FENLATO
                 if (Game.Player.Character.IsInWater)
                 {
                     Vector3 origem = new Vector3(Dufo.Position.X, Dufo.Position.Y, World.GetGroundHeight(Dufo.Position) + 10.0f);
-                    var gem = new OutputArgument();
-                    Function.Call(Hash.GET_WATER_HEIGHT, origem.X, origem.Y, origem.Z, gem);
-                    Game.Player.Character.Position = new Vector3(Dufo.Position.X, Dufo.Position.Y, gem.GetResult<float>());
+                    var waterz = new OutputArgument();
+                    Function.Call(Hash.GET_WATER_HEIGHT, origem.X, origem.Y, origem.Z, waterz);
+                    Game.Player.Character.Position = new Vector3(Dufo.Position.X, Dufo.Position.Y, waterz.GetResult<float>());
                 }
                 else
                 {
@@ -441,14 +441,14 @@ namespace FENLATO
                 var direcao = gwpos - posito;
                 direcao.Normalize();
                 //Feixe
-                Function.Call(Hash.DRAW_LIGHT_WITH_RANGE, posito.X, posito.Y, posito.Z-5, (int)255, (int)0, (int)0, 30.0f, 70.0f);
+                Function.Call(Hash.DRAW_LIGHT_WITH_RANGE, posito.X, posito.Y, posito.Z-5, 255, 0, 0, 30.0f, 70.0f);
                 // The spotlight range equals the saucer's height above the ground, so the light
                 // reaches the ground from any height up to the 250 unit limit.
                 Function.Call(Hash.DRAW_SPOT_LIGHT, posito.X, posito.Y, posito.Z, direcao.X, direcao.Y, direcao.Z, 255, 0, 0, Dufo.HeightAboveGround, 500.0f, 0, 50.0f, 2.0f);
                 //Arrasta objetos/pessoas
-                Ped[] pessoass = World.GetNearbyPeds(Game.Player.Character, 30);
-                Vehicle[] veiculoss = World.GetNearbyVehicles(Game.Player.Character, 30);
-                foreach (Ped p in pessoass)
+                Ped[] pessoas = World.GetNearbyPeds(Game.Player.Character, 30);
+                Vehicle[] veiculos = World.GetNearbyVehicles(Game.Player.Character, 30);
+                foreach (Ped p in pessoas)
                 {
                     // The 30 unit distance is checked again against the player, who sits under the
                     // saucer.
@@ -461,15 +461,15 @@ namespace FENLATO
                         p.ApplyForce(Vector3.WorldUp * Dufo.Position.DistanceTo(gwpos));
                     }
                 }
-                foreach (Vehicle v in veiculoss)
+                foreach (Vehicle v in veiculos)
                 {
                     if (v.Position.DistanceTo(Game.Player.Character.Position) <= 30)
                     {
                         v.ApplyForce(Vector3.WorldUp * Dufo.Position.DistanceTo(gwpos));
                     }
                 }
-                pessoass = null;
-                veiculoss = null;
+                pessoas = null;
+                veiculos = null;
             }
 
             //Destructive Cannon Shoot
@@ -501,15 +501,15 @@ namespace FENLATO
                     Cannon.Delete();
                     Function.Call(Hash.ADD_OWNED_EXPLOSION, Game.Player.Character, newpos.X, newpos.Y, newpos.Z, (int)ExplosionType.PlaneRocket, 100.0f, true, true, 0);
                     //Get nearly vehicles, peds and kill then
-                    Ped[] pessoass = World.GetNearbyPeds(Game.Player.Character, 100);
-                    Vehicle[] veiculoss = World.GetNearbyVehicles(Game.Player.Character, 100);
-                    foreach (Ped p in pessoass)
+                    Ped[] pessoas = World.GetNearbyPeds(Game.Player.Character, 100);
+                    Vehicle[] veiculos = World.GetNearbyVehicles(Game.Player.Character, 100);
+                    foreach (Ped p in pessoas)
                     {
                         Function.Call(Hash.SET_PED_TO_RAGDOLL, p, 1000, 1000, 0, false, false, false);
                         p.ApplyForce(Vector3.WorldUp * 20f + Vector3.Reflect(newpos, p.Position));
                         p.Kill();
                     }
-                    foreach (Vehicle v in veiculoss)
+                    foreach (Vehicle v in veiculos)
                     {
                         v.ApplyForce(Vector3.WorldUp * 20f + Vector3.Reflect(newpos, v.Position));
                         v.Explode();
@@ -554,11 +554,11 @@ namespace FENLATO
             Dufo.FreezePosition = false;
             Dufocam = World.CreateCamera(Dufo.GetOffsetInWorldCoords(new Vector3(0.0f, -50.0f, 10.0f)), new Vector3(0, 0, 0), 80.0f);
             Dufocam2 = World.CreateCamera(Dufo.GetOffsetInWorldCoords(new Vector3(0, 0, -10)), new Vector3(0, 0, 0), 80.0f);
-            int hasheth = Function.Call<int>(Hash.GET_HASH_KEY, "prop_ld_test_01");
+            int basehash = Function.Call<int>(Hash.GET_HASH_KEY, "prop_ld_test_01");
             // The two invisible props serve as anchors. CamBase carries the chase camera, and
             // DufoBase carries the aim camera and the lower camera and sets the saucer's heading.
-            CamBase = Function.Call<Prop>(Hash.CREATE_OBJECT, hasheth, Dufo.Position.X, Dufo.Position.Y, Dufo.Position.Z, false, false, false);
-            DufoBase = Function.Call<Prop>(Hash.CREATE_OBJECT, hasheth, Dufo.Position.X, Dufo.Position.Y, Dufo.Position.Z, false, false, false);
+            CamBase = Function.Call<Prop>(Hash.CREATE_OBJECT, basehash, Dufo.Position.X, Dufo.Position.Y, Dufo.Position.Z, false, false, false);
+            DufoBase = Function.Call<Prop>(Hash.CREATE_OBJECT, basehash, Dufo.Position.X, Dufo.Position.Y, Dufo.Position.Z, false, false, false);
             AimCam = World.CreateCamera(Dufo.GetOffsetInWorldCoords(new Vector3(0, 40, -1)), DufoBase.Rotation, 80.0f);
             //Deixa os props invisiveis
             CamBase.IsVisible = false;
