@@ -8,7 +8,7 @@ using Control = GTA.Control;
 
 namespace FENLATO.Tests
 {
-    // One test for each job of JOBS.md, in its order.
+    // One test for each feature of the mod, from the settings file to the sound key.
     public class JobTests : HostTest
     {
         [Fact]

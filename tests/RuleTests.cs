@@ -9,7 +9,7 @@ using Control = GTA.Control;
 
 namespace FENLATO.Tests
 {
-    // The rules and branches that the jobs rest on.
+    // The rules and branches behind the mod's features.
     public class RuleTests : HostTest
     {
         const string KeyPrompt = "Press a Key to Change or Backspace to Cancel";
